@@ -19,7 +19,6 @@ using Sage.Business.AOF;
 using Sage.Business.AOF.Services;
 
 using Syncfusion.Windows.Forms.Grid;
-using Syncfusion.ComponentModel;
 
 #endregion
 
@@ -624,12 +623,12 @@ namespace Sage.LS1.NotesAndAttachments
                     DataRow dataRow = dsItems.Tables[0].Rows[0];
                     if (itemType == NotesOrAttachments.Notes)
                     {
-                        itemDescription = Sage.LS1.NotesAndAttachments.NotesService.GetStoItemDescription(dataRow);
+                        itemDescription = Sage.Business.AOF.Services.NotesService.GetStoItemDescription(dataRow);
                         itemTypeStr = Resources.MsgNotes;
                     }
                     else
                     {
-                        itemDescription = Sage.LS1.NotesAndAttachments.AttachmentsService.GetStoItemDescription(dataRow);
+                        itemDescription = Sage.Business.AOF.Services.AttachmentsService.GetStoItemDescription(dataRow);
                         itemTypeStr = Resources.MsgAttachments;
                     }
 

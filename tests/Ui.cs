@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace Sage.LS1.NotesAndAttachments.Tests
+{
+	/// <summary>
+	/// Runs test code on one user-interface thread and answers the windows that it opens as a user
+	/// would: each step waits for an open form whose title matches and then acts on it.
+	/// </summary>
+	internal static class Ui
+	{
+		private static readonly BlockingCollection<Action> _work = new BlockingCollection<Action>();
+		private static Thread _thread;
+
+		public static void Run(Action action)
+		{
+			if (_thread == null)
+			{
+				_thread = new Thread(delegate () { foreach (Action work in _work.GetConsumingEnumerable()) { work(); } });
+				_thread.IsBackground = true;
+				_thread.SetApartmentState(ApartmentState.STA);
+				_thread.Start();
+			}
+			Exception error = null;
+			ManualResetEvent done = new ManualResetEvent(false);
+			_work.Add(delegate
+			{
+				Queue<KeyValuePair<Func<Form, bool>, Action<Form>>> steps = _steps = new Queue<KeyValuePair<Func<Form, bool>, Action<Form>>>();
+				try
+				{
+					action();
+					if (steps.Count > 0)
+					{
+						throw new InvalidOperationException(steps.Count + " answer(s) found no window.");
+					}
+				}
+				catch (Exception ex)
+				{
+					error = ex;
+				}
+				finally
+				{
+					_timer.Stop();
+					foreach (Form form in new List<Form>(OpenForms()))
+					{
+						form.Dispose();
+					}
+				}
+				done.Set();
+			});
+			if (!done.WaitOne(TimeSpan.FromSeconds(60)))
+			{
+				throw new TimeoutException("The user-interface work did not end.");
+			}
+			if (error != null)
+			{
+				ExceptionDispatchInfo.Capture(error).Throw();
+			}
+		}
+
+		private static Queue<KeyValuePair<Func<Form, bool>, Action<Form>>> _steps;
+		private static System.Windows.Forms.Timer _timer;
+
+		/// <summary>
+		/// Once a form whose title contains the text is open, acts on it.
+		/// </summary>
+		public static void When(string title, Action<Form> act)
+		{
+			When(delegate (Form f) { return f.Text.Contains(title); }, act);
+		}
+
+		public static void When(Func<Form, bool> match, Action<Form> act)
+		{
+			_steps.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(match, act));
+			if (_timer == null)
+			{
+				_timer = new System.Windows.Forms.Timer();
+				_timer.Interval = 50;
+				_timer.Tick += Tick;
+			}
+			_timer.Start();
+		}
+
+		private static void Tick(object sender, EventArgs e)
+		{
+			if (_steps.Count == 0)
+			{
+				return;
+			}
+			KeyValuePair<Func<Form, bool>, Action<Form>> step = _steps.Peek();
+			foreach (Form form in OpenForms())
+			{
+				if (form.Visible && step.Key(form))
+				{
+					_steps.Dequeue();
+					form.BeginInvoke(step.Value, form);
+					return;
+				}
+			}
+		}
+
+		private static List<Form> OpenForms()
+		{
+			List<Form> forms = new List<Form>();
+			foreach (Form form in Application.OpenForms)
+			{
+				forms.Add(form);
+			}
+			forms.Reverse();
+			return forms;
+		}
+
+		/// <summary>
+		/// Clicks the button whose text, without its mnemonic, is the given one.
+		/// </summary>
+		public static void Click(Control parent, string text)
+		{
+			Find<Button>(parent, delegate (Button b) { return b.Text.Replace("&", "") == text; }).PerformClick();
+		}
+
+		public static T Find<T>(Control parent, string name) where T : Control
+		{
+			return Find<T>(parent, delegate (T c) { return c.Name == name; });
+		}
+
+		public static T Find<T>(Control parent, Func<T, bool> match) where T : Control
+		{
+			foreach (Control child in parent.Controls)
+			{
+				T found = child as T;
+				if (found != null && match(found))
+				{
+					return found;
+				}
+				found = Find<T>(child, match);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Calls a protected method of a control, as Windows Forms does for a key or mouse event.
+		/// </summary>
+		public static object Raise(object target, string method, params object[] args)
+		{
+			for (Type type = target.GetType(); type != null; type = type.BaseType)
+			{
+				foreach (MethodInfo info in type.GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (info.Name == method && info.GetParameters().Length == args.Length)
+					{
+						return info.Invoke(target, args);
+					}
+				}
+			}
+			throw new MissingMethodException(target.GetType().Name, method);
+		}
+	}
+}
