@@ -785,7 +785,8 @@ namespace Sage.LS1.NotesAndAttachments
 
         private void On_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (_cancelled || e.CloseReason == CloseReason.UserClosing)
+            // OK keeps the changes without asking; Mono reports its close as UserClosing too.
+            if (_cancelled || (e.CloseReason == CloseReason.UserClosing && this.DialogResult != DialogResult.OK))
             {
                 // Under circumstances involving Accessibility Client software, the Cancel button
                 // fires FormClosing, but does not fire ProcessCmdKey instead.

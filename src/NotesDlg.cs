@@ -535,8 +535,9 @@ namespace Sage.LS1.NotesAndAttachments
 		{
 			// Runs for Cancel, Escape (CancelButton) and user closes. The flag is cleared first so
 			// that choosing Cancel in the prompt does not leave it set for the next close. Yes
-			// saves to the cache, No discards the edits, and Cancel keeps the dialog open.
-			if (_cancelled || e.CloseReason == CloseReason.UserClosing)
+			// saves to the cache, No discards the edits, and Cancel keeps the dialog open. OK has
+			// saved already; Mono reports its close as UserClosing too.
+			if (_cancelled || (e.CloseReason == CloseReason.UserClosing && this.DialogResult != DialogResult.OK))
 			{
 				_cancelled = false;
 

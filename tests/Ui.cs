@@ -31,9 +31,15 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 			_work.Add(delegate
 			{
 				Queue<KeyValuePair<Func<Form, bool>, Action<Form>>> steps = _steps = new Queue<KeyValuePair<Func<Form, bool>, Action<Form>>>();
+				_error = null;
+				_deadline = DateTime.Now.AddSeconds(30);
 				try
 				{
 					action();
+					if (_error != null)
+					{
+						throw _error;
+					}
 					if (steps.Count > 0)
 					{
 						throw new InvalidOperationException(steps.Count + " answer(s) found no window.");
@@ -45,7 +51,10 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				}
 				finally
 				{
-					_timer.Stop();
+					if (_timer != null)
+					{
+						_timer.Stop();
+					}
 					foreach (Form form in new List<Form>(OpenForms()))
 					{
 						form.Dispose();
@@ -64,6 +73,8 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 		}
 
 		private static Queue<KeyValuePair<Func<Form, bool>, Action<Form>>> _steps;
+		private static Exception _error;
+		private static DateTime _deadline;
 		private static System.Windows.Forms.Timer _timer;
 
 		/// <summary>
@@ -88,6 +99,11 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 
 		private static void Tick(object sender, EventArgs e)
 		{
+			if (DateTime.Now > _deadline)
+			{
+				Fail(new TimeoutException("A window was left open: " + (OpenForms().Count > 0 ? OpenForms()[0].Text : "")));
+				return;
+			}
 			if (_steps.Count == 0)
 			{
 				return;
@@ -98,9 +114,36 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				if (form.Visible && step.Key(form))
 				{
 					_steps.Dequeue();
-					form.BeginInvoke(step.Value, form);
+					form.BeginInvoke((MethodInvoker)delegate
+					{
+						try
+						{
+							step.Value(form);
+						}
+						catch (Exception ex)
+						{
+							Fail(ex);
+						}
+					});
 					return;
 				}
+			}
+		}
+
+		/// <summary>
+		/// Keeps the first failure and closes every window, so that the test's own call returns.
+		/// </summary>
+		private static void Fail(Exception ex)
+		{
+			if (_error == null)
+			{
+				_error = ex;
+			}
+			_steps.Clear();
+			foreach (Form form in OpenForms())
+			{
+				form.DialogResult = DialogResult.Abort;
+				form.Dispose();
 			}
 		}
 
@@ -144,6 +187,14 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				}
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// A component of a form that is not among its controls, by its designer name.
+		/// </summary>
+		public static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
 		}
 
 		/// <summary>
