@@ -609,8 +609,9 @@ namespace Sage.LS1.NotesAndAttachments
 
 		private void deleteToolStripMenuItem_Click(object sender, System.EventArgs e)
 		{
-			// Replacing the selection with empty RTF deletes the selected content.
-			richTxtNotes.SelectedRtf = "";		
+			// Replacing the selection with empty text deletes the selected content. (Empty RTF
+			// does the same on Windows, but never returns under Mono.)
+			richTxtNotes.SelectedText = "";
 		}
 
 		private void selectAllToolStripMenuItem_Click(object sender, System.EventArgs e)

@@ -47,7 +47,7 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				}
 				catch (Exception ex)
 				{
-					error = ex;
+					error = _error ?? ex;
 				}
 				finally
 				{
@@ -187,6 +187,14 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				}
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// The message that a message box shows.
+		/// </summary>
+		public static string MessageText(Form box)
+		{
+			return Field<string>(box, "msgbox_text");
 		}
 
 		/// <summary>
