@@ -557,12 +557,11 @@ namespace Syncfusion.Windows.Forms.Grid
 		}
 
 		/// <summary>
-		/// A click on a cell: CurrentCellActivating, CurrentCellMoving, the move, the row's
-		/// selection (Shift extends it, Ctrl toggles the row), then CellClick.
+		/// Makes a cell current: CurrentCellActivating (whose handler may change the column), then
+		/// CurrentCellMoving, then the move; false when a handler cancels it.
 		/// </summary>
-		private void ClickCell(int rowIndex, int colIndex, MouseEventArgs e)
+		internal bool ActivateCell(int rowIndex, int colIndex)
 		{
-			bool wasSelected = _selections.Contains(rowIndex);
 			GridCurrentCellActivatingEventArgs activating = new GridCurrentCellActivatingEventArgs(rowIndex, colIndex);
 			if (CurrentCellActivating != null)
 			{
@@ -570,7 +569,7 @@ namespace Syncfusion.Windows.Forms.Grid
 			}
 			if (activating.Cancel)
 			{
-				return;
+				return false;
 			}
 			GridCurrentCellMovingEventArgs moving = new GridCurrentCellMovingEventArgs(activating.RowIndex, activating.ColIndex);
 			if (CurrentCellMoving != null)
@@ -579,9 +578,23 @@ namespace Syncfusion.Windows.Forms.Grid
 			}
 			if (moving.Cancel)
 			{
-				return;
+				return false;
 			}
 			MoveCurrentCell(activating.RowIndex, activating.ColIndex);
+			return true;
+		}
+
+		/// <summary>
+		/// A click on a cell: CurrentCellActivating, CurrentCellMoving, the move, the row's
+		/// selection (Shift extends it, Ctrl toggles the row), then CellClick.
+		/// </summary>
+		private void ClickCell(int rowIndex, int colIndex, MouseEventArgs e)
+		{
+			bool wasSelected = _selections.Contains(rowIndex);
+			if (!ActivateCell(rowIndex, colIndex))
+			{
+				return;
+			}
 			int row = _currentCell.RowIndex;
 			if ((ModifierKeys & Keys.Shift) != 0)
 			{
@@ -835,12 +848,14 @@ namespace Syncfusion.Windows.Forms.Grid
 				case Keys.Up:
 				case Keys.Down:
 				case Keys.Enter:
-					MoveCurrentCell(_currentCell.RowIndex + (e.KeyCode == Keys.Up ? -1 : 1), _currentCell.ColIndex);
-					SelectOnly(_currentCell.RowIndex);
+					if (ActivateCell(Math.Max(1, _currentCell.RowIndex + (e.KeyCode == Keys.Up ? -1 : 1)), _currentCell.ColIndex))
+					{
+						SelectOnly(_currentCell.RowIndex);
+					}
 					break;
 				case Keys.Left:
 				case Keys.Right:
-					MoveCurrentCell(_currentCell.RowIndex, _currentCell.ColIndex + (e.KeyCode == Keys.Left ? -1 : 1));
+					ActivateCell(_currentCell.RowIndex, Math.Max(0, _currentCell.ColIndex + (e.KeyCode == Keys.Left ? -1 : 1)));
 					break;
 				case Keys.Delete:
 					DeleteSelectedRows();
@@ -1057,7 +1072,7 @@ namespace Syncfusion.Windows.Forms.Grid
 		public int CurrentPosition
 		{
 			get { return _grid.CurrentCell.RowIndex - 1; }
-			set { _grid.MoveCurrentCell(value + 1, _grid.CurrentCell.ColIndex); }
+			set { _grid.ActivateCell(value + 1, Math.Max(1, _grid.CurrentCell.ColIndex)); }
 		}
 
 		/// <summary>

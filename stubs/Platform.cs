@@ -118,7 +118,8 @@ namespace Sage.PInvoke
 				Icon icon = Icon.ExtractAssociatedIcon(path);
 				if ((flags & SHGFI_SMALLICON) != 0)
 				{
-					icon = new Icon(icon, SystemInformation.SmallIconSize);
+					Bitmap small = new Bitmap(icon.ToBitmap(), SystemInformation.SmallIconSize);
+					icon = Icon.FromHandle(small.GetHicon());
 				}
 				info.hIcon = icon.Handle;
 			}
