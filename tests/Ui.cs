@@ -109,9 +109,14 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				return;
 			}
 			KeyValuePair<Func<Form, bool>, Action<Form>> step = _steps.Peek();
+			// Only the newest visible window can take the user's input.
 			foreach (Form form in OpenForms())
 			{
-				if (form.Visible && step.Key(form))
+				if (!form.Visible)
+				{
+					continue;
+				}
+				if (step.Key(form))
 				{
 					_steps.Dequeue();
 					form.BeginInvoke((MethodInvoker)delegate
@@ -125,8 +130,8 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 							Fail(ex);
 						}
 					});
-					return;
 				}
+				return;
 			}
 		}
 
