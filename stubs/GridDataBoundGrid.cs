@@ -513,6 +513,12 @@ namespace Syncfusion.Windows.Forms.Grid
 				{
 					// The value keeps its old content when the text does not fit the column.
 				}
+				// A record that is already in the table takes the change now; a new one waits
+				// until its row is left.
+				if (!record.IsNew)
+				{
+					record.EndEdit();
+				}
 			}
 			if (hadFocus)
 			{

@@ -173,5 +173,163 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				Assert.Equal("dropped.txt", Rows(attachments).Rows[3]["Name"]);
 			});
 		}
+	
+		/// <summary>
+		/// An executable file that, opened through the shell, runs and writes a marker file.
+		/// </summary>
+		private static string NewScript(string name, string marker)
+		{
+			string path = Items.NewFile(name);
+			File.WriteAllText(path, "#!/bin/sh\necho opened >> '" + marker + "'\n");
+			System.Diagnostics.Process.Start("chmod", "+x " + path).WaitForExit();
+			return path;
+		}
+
+		[Fact]
+		public void OpensAndDeletesTheSelectedAttachments()
+		{
+			Ui.Run(delegate
+			{
+				DataRow item = Items.Table("Pump").Rows[0];
+				AttachmentsService service = new AttachmentsService();
+				string marker = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+				string script = NewScript("tool.sh", marker);
+				Items.StoreAttachment(service, item, script);
+				Items.StoreAttachment(service, item, Items.NewFile("plain.txt"));
+				Items.StoreAttachment(service, item, Items.NewFile("third.txt"));
+				DataSet attachments = service.GetAttachments(item);
+				AttachmentsDlg dlg = new AttachmentsDlg(service);
+				List<string> messages = new List<string>();
+				Action<string> answer = delegate (string button)
+				{
+					Ui.When(delegate (Form f) { return f != dlg; }, delegate (Form box) { messages.Add(Ui.MessageText(box)); Ui.Click(box, button); });
+				};
+
+				Ui.When("Attachments - 1", delegate (Form f)
+				{
+					Button(f, "toolStripOpen").PerformClick();
+					GridDataBoundGrid grid = Grid(f);
+					Point plain = CellPoint(grid, 2, 1);
+					Ui.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, plain.X, plain.Y, 0));
+					Ui.Raise(grid, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, plain.X, plain.Y, 0));
+				});
+				answer("OK");
+				Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f)
+				{
+					Assert.Equal(new List<int> { 2 }, GridUtility.GetRowNumbersForAnySelection(Grid(f)));
+					Button(f, "toolStripDelete").PerformClick();
+				});
+				answer("Yes");
+				Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f)
+				{
+					GridDataBoundGrid grid = Grid(f);
+					Assert.False(Button(f, "toolStripDelete").Enabled);
+					grid.Selections.SelectRange(GridRangeInfo.Rows(1, 2), true);
+					Ui.Raise(grid, "OnKeyDown", new KeyEventArgs(Keys.Delete));
+				});
+				answer("No");
+				Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f) { Ui.Raise(Grid(f), "OnKeyDown", new KeyEventArgs(Keys.Delete)); });
+				answer("Yes");
+				Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f) { Ui.Click(f, "OK"); });
+
+				dlg.ShowDialog(item, attachments);
+
+				for (int i = 0; i < 50 && !File.Exists(marker); i++)
+				{
+					System.Threading.Thread.Sleep(100);
+				}
+				Assert.True(File.Exists(marker));
+				Assert.Equal("Access denied", messages[0]);
+				Assert.Equal("Delete the attachment plain.txt?", messages[1]);
+				Assert.Equal("Delete the 2 selected attachments?", messages[2]);
+				Assert.Equal("Delete the 2 selected attachments?", messages[3]);
+				Assert.Equal(0, AttachmentsService.GetNumberOfAttachments(attachments));
+			});
+		}
+
+		[Fact]
+		public void EditsDescriptionsAndAsksBeforeDroppingChanges()
+		{
+			Ui.Run(delegate
+			{
+				DataRow item = Items.Table("Pump").Rows[0];
+				AttachmentsService service = new AttachmentsService();
+				Items.StoreAttachment(service, item, Items.NewFile("manual.txt"));
+				DataSet attachments = service.GetAttachments(item);
+				AttachmentsDlg dlg = new AttachmentsDlg(service);
+				List<string> messages = new List<string>();
+				Action<string> answer = delegate (string button)
+				{
+					Ui.When(delegate (Form f) { return f != dlg; }, delegate (Form box) { messages.Add(Ui.MessageText(box)); Ui.Click(box, button); });
+				};
+				Action<string> describe = delegate (string text)
+				{
+					Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f)
+					{
+						GridDataBoundGrid grid = Grid(f);
+						Point name = CellPoint(grid, 1, 1);
+						Ui.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, name.X, name.Y, 0));
+						Ui.Raise(grid, "OnKeyPress", new KeyPressEventArgs('x'));
+						Point description = CellPoint(grid, 1, 2);
+						Ui.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, description.X, description.Y, 0));
+						Ui.Raise(grid, "OnKeyPress", new KeyPressEventArgs(text[0]));
+						TextBox editor = Ui.Find<TextBox>(grid, delegate (TextBox t) { return t.Visible; });
+						editor.Text += text.Substring(1);
+						Ui.Raise(editor, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+						Assert.Equal(text, grid[1, 2].Text);
+						Ui.Click(f, "Cancel");
+					});
+				};
+
+				describe("Handbook");
+				answer("Cancel");
+				Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f)
+				{
+					Assert.Equal("Handbook", Rows(attachments).Rows[0]["Description"]);
+					Button(f, "toolStripHelp").PerformClick();
+				});
+				answer("OK");
+				Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f) { f.Close(); });
+				answer("No");
+				dlg.ShowDialog(item, attachments);
+				Assert.Equal("", Rows(attachments).Rows[0]["Description"]);
+				Assert.Equal("manual.txt", Rows(attachments).Rows[0]["Name"]);
+				Assert.True(dlg.WasDirty);
+
+				describe("Kept");
+				answer("Yes");
+				Assert.Equal(DialogResult.Cancel, dlg.ShowDialog(item, attachments));
+				Assert.Equal("Kept", Rows(attachments).Rows[0]["Description"]);
+				Assert.Equal("Do you want to save the changes to the Attachments?", messages[0]);
+				Assert.Equal("Not implemented yet!!!", messages[1]);
+			});
+		}
+
+		[Fact]
+		public void UpdateAttachmentsReloadsTheStoredOnesOnAConcurrencyViolationWhenAsked()
+		{
+			Ui.Run(delegate
+			{
+				DataRow item = Items.Table("Pump").Rows[0];
+				AttachmentsService service = new AttachmentsService();
+				Items.StoreAttachment(service, item, Items.NewFile("manual.txt"));
+				DataSet stale = service.GetAttachments(item);
+				DataSet other = service.GetAttachments(item);
+				other.Tables[0].Rows[0].Delete();
+				service.UpdateAttachments(item, other);
+				Rows(stale).Rows[0]["Description"] = "Mine";
+
+				AttachmentsDlg dlg = new AttachmentsDlg(service);
+				dlg.Show(item, stale, "Pump attachments");
+				Ui.When(delegate (Form f) { return f != dlg; }, delegate (Form box) { Ui.Click(box, "No"); });
+				dlg.UpdateAttachments();
+				Assert.Equal("Mine", Rows(stale).Rows[0]["Description"]);
+
+				Ui.When(delegate (Form f) { return f != dlg; }, delegate (Form box) { Ui.Click(box, "Yes"); });
+				dlg.UpdateAttachments();
+				Assert.Equal(0, Rows(stale).Rows.Count);
+				dlg.Close();
+			});
+		}
 	}
 }
