@@ -331,5 +331,72 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				dlg.Close();
 			});
 		}
+	
+		/// <summary>
+		/// What the grid paints, as the screen would show it.
+		/// </summary>
+		internal static Bitmap Paint(GridDataBoundGrid grid)
+		{
+			Bitmap bitmap = new Bitmap(grid.Width, grid.Height);
+			using (Graphics g = Graphics.FromImage(bitmap))
+			{
+				Ui.Raise(grid, "OnPaint", new PaintEventArgs(g, new Rectangle(Point.Empty, grid.Size)));
+			}
+			return bitmap;
+		}
+
+		private static bool HasColor(Bitmap bitmap, Rectangle area, Func<Color, bool> match)
+		{
+			for (int x = area.Left; x < area.Right; x++)
+			{
+				for (int y = area.Top; y < area.Bottom; y++)
+				{
+					if (match(bitmap.GetPixel(x, y)))
+					{
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+
+		[Fact]
+		public void DrawsIconsAndMissingFilesWithTooltipsAndSortsOnAHeaderDoubleClick()
+		{
+			Ui.Run(delegate
+			{
+				DataRow item = Items.Table("Pump").Rows[0];
+				AttachmentsService service = new AttachmentsService();
+				Items.StoreAttachment(service, item, Items.NewFile("b-manual.txt"));
+				Items.StoreAttachment(service, item, "/nowhere/a-missing.pdf");
+				AttachmentsDlg dlg = new AttachmentsDlg(service);
+				dlg.Show(item, service.GetAttachments(item), "Pump attachments");
+				GridDataBoundGrid grid = Grid(dlg);
+				ToolTip tip = Ui.Field<ToolTip>(dlg, "toolTip");
+				int height = grid.DefaultRowHeight;
+
+				Bitmap shown = Paint(grid);
+				Func<Color, bool> red = delegate (Color c) { return c.R > 150 && c.G < 80 && c.B < 80; };
+				Func<Color, bool> drawn = delegate (Color c) { return c.A > 0 && c.ToArgb() != Color.WhiteSmoke.ToArgb() && c.ToArgb() != Color.FromArgb(190, 210, 240).ToArgb(); };
+				Assert.True(HasColor(shown, new Rectangle(2, height + 2, 16, height - 4), drawn));
+				Assert.False(HasColor(shown, new Rectangle(22, height + 2, 70, height - 4), red));
+				Assert.True(HasColor(shown, new Rectangle(22, 2 * height + 2, 70, height - 4), red));
+
+				Point missing = CellPoint(grid, 2, 4);
+				Ui.Raise(grid, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, missing.X, missing.Y, 0));
+				Assert.Equal("The file cannot be found: /nowhere/a-missing.pdf", tip.GetToolTip(grid));
+				Point name = CellPoint(grid, 1, 1);
+				Ui.Raise(grid, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, name.X, name.Y, 0));
+				Assert.Equal("b-manual.txt", tip.GetToolTip(grid));
+
+				Ui.Raise(grid, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, name.X, 5, 0));
+				Assert.Equal("a-missing.pdf", grid[1, 1].Text);
+				Ui.Raise(grid, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, name.X, 5, 0));
+				Assert.Equal("b-manual.txt", grid[1, 1].Text);
+
+				Ui.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, name.X, name.Y, 0));
+				dlg.Close();
+			});
+		}
 	}
 }
