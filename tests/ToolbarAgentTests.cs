@@ -131,5 +131,29 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				Assert.Equal("False", IsDirty(host.Send("IsDirty")));
 			});
 		}
+	
+		[Fact]
+		public void TheAttachmentsButtonOpensTheDialogForTheCurrentItem()
+		{
+			Ui.Run(delegate
+			{
+				Host host = new Host(delegate (Host h) { });
+				System.Drawing.Image none = host.AttachmentsButton.Image;
+				string file = Items.NewFile("manual.txt");
+				Ui.When("Attachments - Pump", delegate (Form dlg)
+				{
+					Ui.Raise(Ui.Find<Control>(dlg, "gridAttachments"), "OnDragDrop", new DragEventArgs(
+						new DataObject(DataFormats.FileDrop, new string[] { file }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None));
+				});
+				Ui.When(delegate (Form f) { return !(f is AttachmentsDlg); }, delegate (Form box) { Ui.Click(box, "Yes"); });
+				Ui.When("Attachments - Pump", delegate (Form dlg) { Ui.Click(dlg, "OK"); });
+				host.AttachmentsButton.PerformClick();
+
+				Assert.NotSame(none, host.AttachmentsButton.Image);
+				Assert.Equal("True", IsDirty(host.Send("IsDirty")));
+				Assert.Equal("Success", (string)XElement.Parse(host.Send("Save")).Attribute("Status"));
+				Assert.Equal(file, host.Attachments.GetAttachments(host.Items.Rows[0]).Tables[0].Rows[0]["Location"]);
+			});
+		}
 	}
 }
