@@ -378,7 +378,9 @@ namespace Sage.LS1.NotesAndAttachments
 
 			if (_isPervasiveData)
 			{
-				richTxtNotes.Text = sbNotes.ToString();
+				// Stored carriage returns are shown as line feeds, as the control's Text reports them
+				// (Mono's control would keep them as they are).
+				richTxtNotes.Text = sbNotes.ToString().Replace('\r', '\n');
 				_origValue = GetNotesInNormalFormat();
 			}
 			else
@@ -505,9 +507,7 @@ namespace Sage.LS1.NotesAndAttachments
 		{
 			_helpProvider = new Sage.UI.Help.HelpProvider();
 
-			_notesHelpFileFullPath = string.Format(CultureInfo.InvariantCulture
-				, _notesHelpFileName
-				, Paths.HelpFolder);
+			_notesHelpFileFullPath = System.IO.Path.Combine(Paths.HelpFolder, _notesHelpFileName);
 		}
 
 		private void cmdOK_Click(object sender, System.EventArgs e)

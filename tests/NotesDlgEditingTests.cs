@@ -68,6 +68,7 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				dlg.ShowDialog(item, notes, "Pump notes");
 
 				Assert.Contains("notes/Notes_window.htm", help);
+				Assert.Contains(System.IO.Path.Combine(Sage.Configuration.Paths.HelpFolder, "core.chm"), help);
 				Assert.Equal("Pasted", notes.Tables[0].Rows[0]["Notes"]);
 			});
 		}

@@ -38,13 +38,13 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				Assert.Equal("Check the seal", text.TrimEnd());
 
 				NotesService pervasive = new NotesService();
-				Items.StoreNote(pervasive, item, "Plain {\\rtf1 text}");
+				Items.StoreNote(pervasive, item, "Plain {\\rtf1 text}\rsecond line");
 				DataSet notes = pervasive.GetNotes(item);
 				notes.ExtendedProperties["IsPervasiveData"] = true;
 				NotesDlg plain = new NotesDlg(pervasive);
 				plain.Show(item, notes, "Pump notes");
 				Assert.Equal("Pump notes", plain.Text);
-				Assert.Equal("Plain {\\rtf1 text}", Notes(plain).Text);
+				Assert.Equal("Plain {\\rtf1 text}\nsecond line", Notes(plain).Text);
 				Assert.Equal(16000, Notes(plain).MaxLength);
 				Assert.False(Notes(plain).AllowDrop);
 				plain.Close();
