@@ -32,7 +32,7 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 		/// <summary>
 		/// A point inside the cell, in the grid's coordinates.
 		/// </summary>
-		private static Point CellPoint(GridDataBoundGrid grid, int row, int col)
+		internal static Point CellPoint(GridDataBoundGrid grid, int row, int col)
 		{
 			int left = 0;
 			for (int c = 0; c < col; c++)
@@ -120,21 +120,17 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 						Ui.Click(files_, button);
 					});
 				};
-				Action<string> answer = delegate (string button)
-				{
-					Ui.When(delegate (Form f) { return f != dlg && !f.Text.StartsWith("Add file"); }, delegate (Form box) { messages.Add(Ui.MessageText(box)); Ui.Click(box, button); });
-				};
 
 				Ui.When("Attachments - 1", delegate (Form f) { Button(f, "toolStripAdd").PerformClick(); });
 				choose("\"" + first + "\" \"" + second + "\"", "Open");
-				answer("Yes");
+				Ui.Answer(dlg, "Yes", messages);
 				Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f)
 				{
 					Assert.Equal(new List<int> { 3 }, GridUtility.GetRowNumbersForAnySelection(Grid(f)));
 					Button(f, "toolStripAdd").PerformClick();
 				});
 				choose(attached, "Open");
-				answer("OK");
+				Ui.Answer(dlg, "OK", messages);
 				choose("", "Cancel");
 				Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f)
 				{
@@ -151,8 +147,8 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 					Drop(grid, "OnDragDrop", Drag("/nowhere/gone.txt"));
 					Ui.Click(f, "OK");
 				});
-				answer("Yes");
-				answer("OK");
+				Ui.Answer(dlg, "Yes", messages);
+				Ui.Answer(dlg, "OK", messages);
 
 				dlg.ShowDialog(item, attachments);
 
@@ -200,10 +196,6 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				DataSet attachments = service.GetAttachments(item);
 				AttachmentsDlg dlg = new AttachmentsDlg(service);
 				List<string> messages = new List<string>();
-				Action<string> answer = delegate (string button)
-				{
-					Ui.When(delegate (Form f) { return f != dlg; }, delegate (Form box) { messages.Add(Ui.MessageText(box)); Ui.Click(box, button); });
-				};
 
 				Ui.When("Attachments - 1", delegate (Form f)
 				{
@@ -213,13 +205,13 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 					Ui.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, plain.X, plain.Y, 0));
 					Ui.Raise(grid, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, plain.X, plain.Y, 0));
 				});
-				answer("OK");
+				Ui.Answer(dlg, "OK", messages);
 				Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f)
 				{
 					Assert.Equal(new List<int> { 2 }, GridUtility.GetRowNumbersForAnySelection(Grid(f)));
 					Button(f, "toolStripDelete").PerformClick();
 				});
-				answer("Yes");
+				Ui.Answer(dlg, "Yes", messages);
 				Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f)
 				{
 					GridDataBoundGrid grid = Grid(f);
@@ -227,9 +219,9 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 					grid.Selections.SelectRange(GridRangeInfo.Rows(1, 2), true);
 					Ui.Raise(grid, "OnKeyDown", new KeyEventArgs(Keys.Delete));
 				});
-				answer("No");
+				Ui.Answer(dlg, "No", messages);
 				Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f) { Ui.Raise(Grid(f), "OnKeyDown", new KeyEventArgs(Keys.Delete)); });
-				answer("Yes");
+				Ui.Answer(dlg, "Yes", messages);
 				Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f) { Ui.Click(f, "OK"); });
 
 				dlg.ShowDialog(item, attachments);
@@ -258,10 +250,6 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				DataSet attachments = service.GetAttachments(item);
 				AttachmentsDlg dlg = new AttachmentsDlg(service);
 				List<string> messages = new List<string>();
-				Action<string> answer = delegate (string button)
-				{
-					Ui.When(delegate (Form f) { return f != dlg; }, delegate (Form box) { messages.Add(Ui.MessageText(box)); Ui.Click(box, button); });
-				};
 				Action<string> describe = delegate (string text)
 				{
 					Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f)
@@ -282,22 +270,22 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				};
 
 				describe("Handbook");
-				answer("Cancel");
+				Ui.Answer(dlg, "Cancel", messages);
 				Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f)
 				{
 					Assert.Equal("Handbook", Rows(attachments).Rows[0]["Description"]);
 					Button(f, "toolStripHelp").PerformClick();
 				});
-				answer("OK");
+				Ui.Answer(dlg, "OK", messages);
 				Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f) { f.Close(); });
-				answer("No");
+				Ui.Answer(dlg, "No", messages);
 				dlg.ShowDialog(item, attachments);
 				Assert.Equal("", Rows(attachments).Rows[0]["Description"]);
 				Assert.Equal("manual.txt", Rows(attachments).Rows[0]["Name"]);
 				Assert.True(dlg.WasDirty);
 
 				describe("Kept");
-				answer("Yes");
+				Ui.Answer(dlg, "Yes", messages);
 				Assert.Equal(DialogResult.Cancel, dlg.ShowDialog(item, attachments));
 				Assert.Equal("Kept", Rows(attachments).Rows[0]["Description"]);
 				Assert.Equal("Do you want to save the changes to the Attachments?", messages[0]);

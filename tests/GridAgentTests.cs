@@ -65,17 +65,7 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 
 			public Point Cell(int row, int col)
 			{
-				int left = 0;
-				for (int c = 0; c < col; c++)
-				{
-					int r;
-					int found;
-					while (Grid.PointToRowCol(new Point(left, 1), out r, out found) && found == c)
-					{
-						left++;
-					}
-				}
-				return new Point(left + 5, row * Grid.DefaultRowHeight + 5);
+				return AttachmentsDlgTests.CellPoint(Grid, row, col);
 			}
 
 			public void Click(int row, int col)

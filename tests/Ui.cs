@@ -164,6 +164,14 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 		}
 
 		/// <summary>
+		/// Once a window other than the given one is open, keeps its message and clicks the button.
+		/// </summary>
+		public static void Answer(Form other, string button, List<string> messages)
+		{
+			When(delegate (Form f) { return f != other && !f.Text.StartsWith("Add file"); }, delegate (Form box) { messages.Add(MessageText(box)); Click(box, button); });
+		}
+
+		/// <summary>
 		/// Clicks the button whose text, without its mnemonic, is the given one.
 		/// </summary>
 		public static void Click(Control parent, string text)
