@@ -547,11 +547,22 @@ namespace Syncfusion.Windows.Forms.Grid
 				Focus();
 				if (e.KeyCode != Keys.Enter)
 				{
-					MoveCurrentCell(_currentCell.RowIndex + (e.KeyCode == Keys.Up ? -1 : 1), _currentCell.ColIndex);
-					SelectOnly(_currentCell.RowIndex);
+					MoveToRow(e.KeyCode == Keys.Up ? -1 : 1);
 				}
 				e.Handled = true;
 				e.SuppressKeyPress = true;
+			}
+		}
+
+		/// <summary>
+		/// Makes the cell that many rows up or down current, as a user's arrow key does, and
+		/// selects its row.
+		/// </summary>
+		private void MoveToRow(int offset)
+		{
+			if (ActivateCell(Math.Max(1, _currentCell.RowIndex + offset), _currentCell.ColIndex))
+			{
+				SelectOnly(_currentCell.RowIndex);
 			}
 		}
 
@@ -854,10 +865,7 @@ namespace Syncfusion.Windows.Forms.Grid
 				case Keys.Up:
 				case Keys.Down:
 				case Keys.Enter:
-					if (ActivateCell(Math.Max(1, _currentCell.RowIndex + (e.KeyCode == Keys.Up ? -1 : 1)), _currentCell.ColIndex))
-					{
-						SelectOnly(_currentCell.RowIndex);
-					}
+					MoveToRow(e.KeyCode == Keys.Up ? -1 : 1);
 					break;
 				case Keys.Left:
 				case Keys.Right:
