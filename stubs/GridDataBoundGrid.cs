@@ -249,17 +249,15 @@ namespace Syncfusion.Windows.Forms.Grid
 			{
 				return false;
 			}
-			int left = 0;
+			int[] edges = ColumnEdges();
 			for (int col = 0; col <= Columns.Count; col++)
 			{
-				int width = ColWidth(col);
-				if (point.X >= left && point.X < left + width)
+				if (point.X >= edges[col] && point.X < edges[col + 1])
 				{
 					rowIndex = row;
 					colIndex = col;
 					return true;
 				}
-				left += width;
 			}
 			return false;
 		}
@@ -379,15 +377,23 @@ namespace Syncfusion.Windows.Forms.Grid
 			return (colIndex == 0 && !_properties.RowHeaders) ? 0 : Math.Max(0, width);
 		}
 
-		private Rectangle CellBounds(int rowIndex, int colIndex)
+		/// <summary>
+		/// The left edge of each column, then the right edge of the last one.
+		/// </summary>
+		private int[] ColumnEdges()
 		{
-			int left = 0;
-			for (int col = 0; col < colIndex; col++)
+			int[] edges = new int[Columns.Count + 2];
+			for (int col = 0; col <= Columns.Count; col++)
 			{
-				left += ColWidth(col);
+				edges[col + 1] = edges[col] + ColWidth(col);
 			}
+			return edges;
+		}
+
+		private Rectangle CellBounds(int rowIndex, int colIndex, int[] edges)
+		{
 			int top = rowIndex == 0 ? 0 : DefaultRowHeight * (1 + rowIndex - _firstRow);
-			return new Rectangle(left, top, ColWidth(colIndex), DefaultRowHeight);
+			return new Rectangle(edges[colIndex], top, edges[colIndex + 1] - edges[colIndex], DefaultRowHeight);
 		}
 
 		private void EnsureVisible(int rowIndex)
@@ -478,7 +484,7 @@ namespace Syncfusion.Windows.Forms.Grid
 			_editRow = row;
 			_editCol = col;
 			EnsureVisible(row);
-			_editor.Bounds = Rectangle.Inflate(CellBounds(row, col), -2, -2);
+			_editor.Bounds = Rectangle.Inflate(CellBounds(row, col, ColumnEdges()), -2, -2);
 			_editor.MaxLength = ColumnAt(col).StyleInfo.MaxLength;
 			_editor.Text = initialText ?? CellText(row, ColumnAt(col));
 			_editor.Visible = true;
@@ -810,12 +816,10 @@ namespace Syncfusion.Windows.Forms.Grid
 		/// </summary>
 		private int ColumnBorderAt(int x)
 		{
-			int right = 0;
-			for (int col = 0; col <= Columns.Count; col++)
+			int[] edges = ColumnEdges();
+			for (int col = 1; col <= Columns.Count; col++)
 			{
-				int width = ColWidth(col);
-				right += width;
-				if (col > 0 && width > 0 && Math.Abs(x - right) <= _resizeMargin)
+				if (edges[col + 1] > edges[col] && Math.Abs(x - edges[col + 1]) <= _resizeMargin)
 				{
 					return col;
 				}
@@ -913,6 +917,7 @@ namespace Syncfusion.Windows.Forms.Grid
 			Graphics g = e.Graphics;
 			g.Clear(_properties.BackgroundColor);
 			int rowCount = _model.RowCount;
+			int[] edges = ColumnEdges();
 			List<int> rows = new List<int>();
 			rows.Add(0);
 			for (int row = _firstRow; row <= rowCount && DefaultRowHeight * (1 + row - _firstRow) < ClientSize.Height; row++)
@@ -923,7 +928,7 @@ namespace Syncfusion.Windows.Forms.Grid
 			{
 				for (int col = 0; col <= Columns.Count; col++)
 				{
-					Rectangle bounds = CellBounds(row, col);
+					Rectangle bounds = CellBounds(row, col, edges);
 					if (bounds.Width <= 0 || !bounds.IntersectsWith(e.ClipRectangle))
 					{
 						continue;
@@ -944,7 +949,7 @@ namespace Syncfusion.Windows.Forms.Grid
 			{
 				using (Pen pen = new Pen(SystemColors.WindowText, 2))
 				{
-					Rectangle current = CellBounds(_currentCell.RowIndex, _currentCell.ColIndex);
+					Rectangle current = CellBounds(_currentCell.RowIndex, _currentCell.ColIndex, edges);
 					current.Inflate(-1, -1);
 					g.DrawRectangle(pen, current);
 				}
