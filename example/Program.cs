@@ -85,6 +85,9 @@ namespace NotesAndAttachmentsExample
 				{
 					Console.WriteLine(response);
 				}
+				// As a host's reload after saving does, the items' binding reports its current item
+				// anew, so the toolbar agent fetches what is now stored.
+				((CurrencyManager)window.BindingContext[items]).Refresh();
 				foreach (string response in board.SendMessage(new MessageTypeDescriptor(Constants.IsDirty).Xml, null))
 				{
 					Console.WriteLine(response);

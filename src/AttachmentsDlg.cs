@@ -313,6 +313,9 @@ namespace Sage.LS1.NotesAndAttachments
 
             _dsAttachmentsCache = dsAttachments;
             _drStoItem = drStoItem;
+            // Mono raises the closing events for Cancel before its Click handler sets _cancelled,
+            // so a flag left over from the last show is cleared here.
+            _cancelled = false;
 
             // Row 0 is the column header, so row 1 is the first data row. An empty table leaves
             // nothing selected, and Open and Delete stay disabled.
@@ -367,7 +370,7 @@ namespace Sage.LS1.NotesAndAttachments
                 {
                     // Add only one column's data to make it less deep vertically... also, make it a little 
                     // less chatty by not prefacing or postfixing with messages.
-                    string strAttachmentName = gridAttachments[gridAttachments.CurrentCell.RowIndex, 1].Text;
+                    string strAttachmentName = gridAttachments[selectedRowNumbers[0], 1].Text;
                     msg = String.Format(CultureInfo.CurrentCulture, Resources.MsgConfirmAttachmentDelete, strAttachmentName);
                 }
 
@@ -902,7 +905,7 @@ namespace Sage.LS1.NotesAndAttachments
                     string attachmentLocation = gridAttachments[e.RowIndex, locationCol].Text;
                     if (File.Exists(attachmentLocation))
                     {
-                        ContextMenuHelper.DisplayExplorerContextMenu(attachmentLocation, true, this, e.MouseEventArgs.X, e.MouseEventArgs.Y);
+                        ContextMenuHelper.DisplayExplorerContextMenu(attachmentLocation, true, gridAttachments, e.MouseEventArgs.X, e.MouseEventArgs.Y);
                     }
                 }
             }

@@ -401,11 +401,12 @@ namespace Sage.LS1.NotesAndAttachments
                             //We don't want to communitate back clearing of notes in a stale row.                    
                             foreach (DataRow currRow in dtNote.Rows)
                             {
-                                // Every copy of a cached item takes the grid row's value for each
-                                // column name the two share. This keeps key fields in step after
-                                // the grid row is edited, for example when a new row gets its
-                                // identifier.
-                                currRow[colInGrdidRow.ColumnName] = rowInGrid[colInGrdidRow.ColumnName];
+                                // Every live copy of a cached item takes the grid row's value for
+                                // each column name the two share. This keeps key fields in step
+                                // after the grid row is edited, for example when a new row gets its
+                                // identifier. Deleted rows can't be written and are passed over.
+                                if (currRow.RowState != DataRowState.Deleted)
+                                    currRow[colInGrdidRow.ColumnName] = rowInGrid[colInGrdidRow.ColumnName];
                             }
                         }
                     }

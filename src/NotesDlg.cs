@@ -346,6 +346,9 @@ namespace Sage.LS1.NotesAndAttachments
 
 			_drCache = drStoItem;
 			_dsCache = notes;
+			// Mono raises the closing events for Cancel before its Click handler sets _cancelled,
+			// so a flag left over from the last show is cleared here.
+			_cancelled = false;
 
 			// Each initialisation resets the edit menu, because no text is selected or typed yet.
 			SetInitialMenuButtonStatus();
@@ -450,9 +453,10 @@ namespace Sage.LS1.NotesAndAttachments
 				//if this is a sql database, spFillStoNotesDialog does not return a NULL notes row
 				//so if newNotes is empty, make sure existing notes row is marked for deletion. 
 				//No call to notes collection's RemoveAt method is performed because it marks record as new.
+				//Without a live notes row there is nothing to delete.
 				if (_isPervasiveData == false && richTxtNotes.Text.Length == 0)
 				{
-					int index = 0;
+					int index = -1;
 					DataRowCollection drCollection = _dsCache.Tables[0].Rows;
 
 					foreach (DataRow note in drCollection)
@@ -465,7 +469,8 @@ namespace Sage.LS1.NotesAndAttachments
 						}
 					}
 
-					drCollection[index].Delete();
+					if (index >= 0)
+						drCollection[index].Delete();
 				}
 				else
 				{

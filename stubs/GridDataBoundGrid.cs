@@ -608,34 +608,33 @@ namespace Syncfusion.Windows.Forms.Grid
 		}
 
 		/// <summary>
-		/// A click on a cell: CurrentCellActivating, CurrentCellMoving, the move, the row's
-		/// selection (Shift extends it, Ctrl toggles the row), then CellClick.
+		/// A click on a cell: the row's selection (Shift extends it, Ctrl toggles the row), so that
+		/// CurrentCellActivating sees it, then CurrentCellMoving, the move and CellClick.
 		/// </summary>
 		private void ClickCell(int rowIndex, int colIndex, MouseEventArgs e)
 		{
 			bool wasSelected = _selections.Contains(rowIndex);
+			if ((ModifierKeys & Keys.Shift) != 0)
+			{
+				_selections.Clear();
+				_selections.SelectRange(GridRangeInfo.Rows(_anchorRow, rowIndex), true);
+			}
+			else if ((ModifierKeys & Keys.Control) != 0)
+			{
+				_selections.SelectRange(GridRangeInfo.Row(rowIndex), !wasSelected);
+				_anchorRow = rowIndex;
+			}
+			else if (e.Button == MouseButtons.Left || !wasSelected)
+			{
+				SelectOnly(rowIndex);
+			}
 			if (!ActivateCell(rowIndex, colIndex))
 			{
 				return;
 			}
-			int row = _currentCell.RowIndex;
-			if ((ModifierKeys & Keys.Shift) != 0)
-			{
-				_selections.Clear();
-				_selections.SelectRange(GridRangeInfo.Rows(_anchorRow, row), true);
-			}
-			else if ((ModifierKeys & Keys.Control) != 0)
-			{
-				_selections.SelectRange(GridRangeInfo.Row(row), !wasSelected);
-				_anchorRow = row;
-			}
-			else if (e.Button == MouseButtons.Left || !wasSelected)
-			{
-				SelectOnly(row);
-			}
 			if (CellClick != null)
 			{
-				CellClick(this, new GridCellClickEventArgs(row, colIndex, e));
+				CellClick(this, new GridCellClickEventArgs(rowIndex, colIndex, e));
 			}
 		}
 

@@ -240,6 +240,51 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 		}
 
 		[Fact]
+		public void ClickedSelectionDrivesTheButtonsAndTheDeleteQuestion()
+		{
+			Ui.Run(delegate
+			{
+				DataRow item = Items.Table("Pump").Rows[0];
+				AttachmentsService service = new AttachmentsService();
+				Items.StoreAttachment(service, item, Items.NewFile("first.txt"));
+				Items.StoreAttachment(service, item, Items.NewFile("second.txt"));
+				Items.StoreAttachment(service, item, Items.NewFile("third.txt"));
+				DataSet attachments = service.GetAttachments(item);
+				AttachmentsDlg dlg = new AttachmentsDlg(service);
+				dlg.Show(item, attachments, "Pump attachments");
+				GridDataBoundGrid grid = Grid(dlg);
+				Action<int, bool> click = delegate (int row, bool control)
+				{
+					Point description = CellPoint(grid, row, grid.NameToColIndex("Description"));
+					Ui.HoldControl(control);
+					try
+					{
+						Ui.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, description.X, description.Y, 0));
+					}
+					finally
+					{
+						Ui.HoldControl(false);
+					}
+				};
+
+				click(1, true);
+				Assert.False(Button(dlg, "toolStripOpen").Enabled || Button(dlg, "toolStripDelete").Enabled);
+				click(2, false);
+				Assert.True(Button(dlg, "toolStripOpen").Enabled && Button(dlg, "toolStripDelete").Enabled);
+				click(1, true);
+				click(2, true);
+				Assert.Equal(new List<int> { 1 }, GridUtility.GetRowNumbersForAnySelection(grid));
+				List<string> messages = new List<string>();
+				Ui.Answer(dlg, "Yes", messages);
+				Button(dlg, "toolStripDelete").PerformClick();
+				Assert.Equal("Delete the attachment first.txt?", messages[0]);
+				Assert.Equal(DataRowState.Deleted, Rows(attachments).Rows[0].RowState);
+				Ui.Answer(dlg, "No", messages);
+				dlg.Close();
+			});
+		}
+
+		[Fact]
 		public void EditsDescriptionsAndAsksBeforeDroppingChanges()
 		{
 			Ui.Run(delegate
@@ -250,7 +295,7 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				DataSet attachments = service.GetAttachments(item);
 				AttachmentsDlg dlg = new AttachmentsDlg(service);
 				List<string> messages = new List<string>();
-				Action<string> describe = delegate (string text)
+				Action<string, string> describe = delegate (string text, string button)
 				{
 					Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f)
 					{
@@ -265,11 +310,11 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 						editor.Text += text.Substring(1);
 						Ui.Raise(editor, "OnKeyDown", new KeyEventArgs(Keys.Enter));
 						Assert.Equal(text, grid[1, 2].Text);
-						Ui.Click(f, "Cancel");
+						Ui.Click(f, button);
 					});
 				};
 
-				describe("Handbook");
+				describe("Handbook", "Cancel");
 				Ui.Answer(dlg, "Cancel", messages);
 				Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f)
 				{
@@ -284,10 +329,14 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				Assert.Equal("manual.txt", Rows(attachments).Rows[0]["Name"]);
 				Assert.True(dlg.WasDirty);
 
-				describe("Kept");
+				describe("Kept", "Cancel");
 				Ui.Answer(dlg, "Yes", messages);
 				Assert.Equal(DialogResult.Cancel, dlg.ShowDialog(item, attachments));
 				Assert.Equal("Kept", Rows(attachments).Rows[0]["Description"]);
+
+				describe("Final", "OK");
+				Assert.Equal(DialogResult.OK, dlg.ShowDialog(item, attachments));
+				Assert.Equal("Final", Rows(attachments).Rows[0]["Description"]);
 				Assert.Equal("Do you want to save the changes to the Attachments?", messages[0]);
 				Assert.Equal("Not implemented yet!!!", messages[1]);
 			});

@@ -213,6 +213,10 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				AttachmentsDlgTests.Paint(host.Grid);
 				Assert.Equal(3, host.Items.Rows.Count);
 
+				host.WriteNote("Notes - Valve", "");
+				host.Click(2, 3);
+				host.WriteNote("Notes - Valve", "Valve rewritten");
+				host.Click(2, 3);
 				host.Click(2, 1);
 				host.Type("20");
 				host.Click(1, 1);
@@ -220,15 +224,16 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				DataSet current = new DataSet();
 				Assert.Equal("Success", Status(host.Send("GetCurrentNotes", current)));
 				List<string> texts = new List<string>();
-				foreach (DataRow note in current.Tables[0].Rows)
+				foreach (DataRow note in current.Tables[0].Select())
 				{
 					texts.Add(note["Id"] + " " + note["Notes"]);
 				}
 				Assert.Equal(2, texts.Count);
-				Assert.Contains("20 Valve note", texts);
+				Assert.Contains(texts, delegate (string text) { return text.StartsWith("20 ") && text.Contains("Valve rewritten"); });
 
 				Assert.Equal("Success", Status(host.Send("Save", null)));
 				Assert.Equal(1, Notes(host, 20));
+				Assert.Contains("Valve rewritten", (string)host.Notes.GetNotes(host.Items.Rows.Find(20)).Tables[0].Rows[0]["Notes"]);
 				Assert.Equal(1, Notes(host, 3));
 				Assert.Contains("Filter note", (string)host.Notes.GetNotes(host.Items.Rows.Find(3)).Tables[0].Rows[0]["Notes"]);
 			});

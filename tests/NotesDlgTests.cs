@@ -81,6 +81,11 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				untouched.ShowDialog(table.Rows[1], service.GetNotes(table.Rows[1]));
 				Assert.False(untouched.WasDirty);
 
+				DataSet erased = service.GetNotes(table.Rows[1]);
+				Ui.When("Notes - 2", delegate (Form f) { Type(f, "xy"); Notes(f).SelectAll(); Notes(f).SelectedText = ""; Ui.Click(f, "OK"); });
+				Assert.Equal(DialogResult.OK, new NotesDlg(service).ShowDialog(table.Rows[1], erased));
+				Assert.Equal(0, erased.Tables[0].Rows.Count);
+
 				Ui.When("Notes - 1", delegate (Form f) { Notes(f).Text = ""; Ui.Click(f, "OK"); });
 				new NotesDlg(service).ShowDialog(table.Rows[0], changed);
 				Assert.Equal(DataRowState.Deleted, changed.Tables[0].Rows[0].RowState);
@@ -117,6 +122,11 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				dlg.ShowDialog(item, service.GetNotes(item));
 				Assert.True(stayedOpen);
 				Assert.False(dlg.WasDirty);
+
+				DataSet later = service.GetNotes(item);
+				Ui.When("Notes - 1", delegate (Form f) { Type(f, " later"); Ui.Click(f, "OK"); });
+				Assert.Equal(DialogResult.OK, dlg.ShowDialog(item, later));
+				Assert.Contains("Old later", (string)later.Tables[0].Rows[0]["Notes"]);
 			});
 		}
 	}

@@ -219,6 +219,15 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 		}
 
 		/// <summary>
+		/// Holds or lets go of Ctrl in Mono's X11 keyboard state, which Control.ModifierKeys reads.
+		/// </summary>
+		public static void HoldControl(bool down)
+		{
+			object keyboard = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("Keyboard", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			Field<byte[]>(keyboard, "key_state_table")[(int)Keys.ControlKey] = (byte)(down ? 0x80 : 0);
+		}
+
+		/// <summary>
 		/// Calls a protected method of a control, as Windows Forms does for a key or mouse event.
 		/// </summary>
 		public static object Raise(object target, string method, params object[] args)
