@@ -48,6 +48,23 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 			return new Point(left + 5, row * grid.DefaultRowHeight + 5);
 		}
 
+		/// <summary>
+		/// A left click on a row's Description cell, with Ctrl held or not.
+		/// </summary>
+		private static void ClickDescription(GridDataBoundGrid grid, int row, bool control)
+		{
+			Point description = CellPoint(grid, row, grid.NameToColIndex("Description"));
+			Ui.HoldControl(control);
+			try
+			{
+				Ui.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, description.X, description.Y, 0));
+			}
+			finally
+			{
+				Ui.HoldControl(false);
+			}
+		}
+
 		private static void Drop(GridDataBoundGrid grid, string handler, DragEventArgs args)
 		{
 			Ui.Raise(grid, handler, args);
@@ -216,6 +233,19 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				{
 					GridDataBoundGrid grid = Grid(f);
 					Assert.False(Button(f, "toolStripDelete").Enabled);
+					ClickDescription(grid, 2, false);
+					Assert.True(Button(f, "toolStripOpen").Enabled && Button(f, "toolStripDelete").Enabled);
+					ClickDescription(grid, 2, true);
+					Assert.False(Button(f, "toolStripOpen").Enabled || Button(f, "toolStripDelete").Enabled);
+					ClickDescription(grid, 1, false);
+					ClickDescription(grid, 2, true);
+					ClickDescription(grid, 2, true);
+					Button(f, "toolStripDelete").PerformClick();
+				});
+				Ui.Answer(dlg, "No", messages);
+				Ui.When(delegate (Form f) { return f == dlg; }, delegate (Form f)
+				{
+					GridDataBoundGrid grid = Grid(f);
 					grid.Selections.SelectRange(GridRangeInfo.Rows(1, 2), true);
 					Ui.Raise(grid, "OnKeyDown", new KeyEventArgs(Keys.Delete));
 				});
@@ -233,54 +263,10 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				Assert.True(File.Exists(marker));
 				Assert.Equal("Access denied", messages[0]);
 				Assert.Equal("Delete the attachment plain.txt?", messages[1]);
-				Assert.Equal("Delete the 2 selected attachments?", messages[2]);
+				Assert.Equal("Delete the attachment tool.sh?", messages[2]);
 				Assert.Equal("Delete the 2 selected attachments?", messages[3]);
+				Assert.Equal("Delete the 2 selected attachments?", messages[4]);
 				Assert.Equal(0, AttachmentsService.GetNumberOfAttachments(attachments));
-			});
-		}
-
-		[Fact]
-		public void ClickedSelectionDrivesTheButtonsAndTheDeleteQuestion()
-		{
-			Ui.Run(delegate
-			{
-				DataRow item = Items.Table("Pump").Rows[0];
-				AttachmentsService service = new AttachmentsService();
-				Items.StoreAttachment(service, item, Items.NewFile("first.txt"));
-				Items.StoreAttachment(service, item, Items.NewFile("second.txt"));
-				Items.StoreAttachment(service, item, Items.NewFile("third.txt"));
-				DataSet attachments = service.GetAttachments(item);
-				AttachmentsDlg dlg = new AttachmentsDlg(service);
-				dlg.Show(item, attachments, "Pump attachments");
-				GridDataBoundGrid grid = Grid(dlg);
-				Action<int, bool> click = delegate (int row, bool control)
-				{
-					Point description = CellPoint(grid, row, grid.NameToColIndex("Description"));
-					Ui.HoldControl(control);
-					try
-					{
-						Ui.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, description.X, description.Y, 0));
-					}
-					finally
-					{
-						Ui.HoldControl(false);
-					}
-				};
-
-				click(1, true);
-				Assert.False(Button(dlg, "toolStripOpen").Enabled || Button(dlg, "toolStripDelete").Enabled);
-				click(2, false);
-				Assert.True(Button(dlg, "toolStripOpen").Enabled && Button(dlg, "toolStripDelete").Enabled);
-				click(1, true);
-				click(2, true);
-				Assert.Equal(new List<int> { 1 }, GridUtility.GetRowNumbersForAnySelection(grid));
-				List<string> messages = new List<string>();
-				Ui.Answer(dlg, "Yes", messages);
-				Button(dlg, "toolStripDelete").PerformClick();
-				Assert.Equal("Delete the attachment first.txt?", messages[0]);
-				Assert.Equal(DataRowState.Deleted, Rows(attachments).Rows[0].RowState);
-				Ui.Answer(dlg, "No", messages);
-				dlg.Close();
 			});
 		}
 
