@@ -99,7 +99,7 @@ namespace Sage.LS1.NotesAndAttachments
             ArgumentValidator.ValidateNonNullReference(attachmentsService, "attachmentsService", "AttachmentsDlg.AttachmentsDlg");
             _attachmentsService = attachmentsService;
             InitializeComponent();
-            toolTip = new System.Windows.Forms.ToolTip();
+            toolTip = new System.Windows.Forms.ToolTip(components);
             toolTip.InitialDelay = _toolTipInitialDelay;
             // A ReshowDelay of 0 shows the next cell's tip at once while moving between cells.
             toolTip.ReshowDelay = 0;
@@ -689,8 +689,12 @@ namespace Sage.LS1.NotesAndAttachments
             if (hImgSmall != IntPtr.Zero)
             {
                 // The icon is converted to a bitmap so it can be drawn with Graphics.DrawImage.
+                // The bitmap is a copy, so the icon and the shell's icon handle are released here.
                 System.Drawing.Icon icon = System.Drawing.Icon.FromHandle(shfi.hIcon);
-                return icon.ToBitmap();
+                Bitmap bitmap = icon.ToBitmap();
+                icon.Dispose();
+                User32.DestroyIcon(shfi.hIcon);
+                return bitmap;
             }
             else return null;
         }
@@ -780,10 +784,10 @@ namespace Sage.LS1.NotesAndAttachments
 
         private void gridAttachments_OnRowDeleting(object sender, GridRowRangeEventArgs e)
         {
-            // False means nothing was selected or the user said No. The grid's own row removal is
-            // cancelled in both cases, so rows are removed only through DataRow.Delete above.
-            if (!DeleteSelectedAttachments())
-                e.Cancel = true;
+            // The grid's own row removal is always cancelled, so rows are removed only through
+            // DataRow.Delete above, after the user said Yes.
+            DeleteSelectedAttachments();
+            e.Cancel = true;
         }
 
         private void On_FormClosing(object sender, FormClosingEventArgs e)
@@ -965,10 +969,13 @@ namespace Sage.LS1.NotesAndAttachments
                 }
                 else
                 {
-                    // Inaccessible attachments get a system warning icon.
-                    ImageList imglist = new ImageList();
-                    imglist.Images.Add(SystemIcons.Warning);
-                    toDraw = imglist.Images[0];
+                    // Inaccessible attachments get a system warning icon. The list hands out a
+                    // copy of its image, so the list itself is released at once.
+                    using (ImageList imglist = new ImageList())
+                    {
+                        imglist.Images.Add(SystemIcons.Warning);
+                        toDraw = imglist.Images[0];
+                    }
                 }
 
                 if (toDraw != null)
@@ -983,6 +990,8 @@ namespace Sage.LS1.NotesAndAttachments
                     Rectangle rectangle = new Rectangle(ul, toDraw.Size);
 
                     e.Graphics.DrawImage(toDraw, rectangle);
+                    // Both images are new for each paint, so each is released once drawn.
+                    toDraw.Dispose();
                     // Cancel is set after drawing so the grid does not paint the cell again over
                     // the icon.
                     e.Cancel = true;

@@ -737,7 +737,7 @@ namespace Sage.LS1.NotesAndAttachments
             /// <summary>
             /// When the data source changes, the old table's handlers are detached before the new
             /// table is hooked. Without this, handlers would be attached twice and the old table
-            /// would stay referenced. The cache is not rebuilt here.
+            /// would stay referenced. The cache is then rebuilt from the new table's rows.
             /// </summary>
             private void DataGrid_DataSourceChanged(object sender, EventArgs e)
             {
@@ -755,6 +755,12 @@ namespace Sage.LS1.NotesAndAttachments
                     this._dtGridTable.TableNewRow += new DataTableNewRowEventHandler(table_TableNewRow);
                     this._dtGridTable.RowChanged += new DataRowChangeEventHandler(_dtGridTable_RowChanged);
                     this._dtGridTable.RowDeleted += new DataRowChangeEventHandler(_dtGridTable_RowDeleted);
+                }
+
+                _rowData.Clear();
+                if (_dtGridTable != null)
+                {
+                    InitializeRowData();
                 }
             }
 
@@ -993,8 +999,8 @@ namespace Sage.LS1.NotesAndAttachments
                 string retVal = new SuccessResponse().Xml;
 
                 // Each row's notes and attachments are saved in their own try blocks. A
-                // concurrency failure is logged and the loop goes on to the next row. Other
-                // DataUpdateExceptions are swallowed silently.
+                // concurrency failure is logged and the loop goes on to the next row. Any other
+                // failure ends the loop and returns an error response.
                 try
                 {
                     //go through cached datasets for each row in _rowData and save back the changes
@@ -1016,6 +1022,10 @@ namespace Sage.LS1.NotesAndAttachments
                             {
                                 LogConcurrencyException(rowNA.Notes, NotesOrAttachments.Notes);
                             }
+                            else
+                            {
+                                throw;
+                            }
                         }
 
                         try
@@ -1032,6 +1042,10 @@ namespace Sage.LS1.NotesAndAttachments
                             if (ex.InnerException != null && ex.InnerException is DBConcurrencyException)
                             {
                                 LogConcurrencyException(rowNA.Attachments, NotesOrAttachments.Attachments);
+                            }
+                            else
+                            {
+                                throw;
                             }
                         }
                     }

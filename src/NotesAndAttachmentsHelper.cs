@@ -30,9 +30,15 @@ namespace Sage.LS1.NotesAndAttachments
 
 			#endregion
 
-			// Rows are cleared before tables are removed. The destination object is kept, so
-			// existing references to it see the copied data.
+			// Rows are cleared before relations and tables are removed. The destination object is
+			// kept, so existing references to it see the copied data.
 			dsDest.Clear();
+			dsDest.Relations.Clear();
+			foreach(DataTable dt in dsDest.Tables)
+			{
+				// Removing a relation leaves its foreign key constraint, which keeps its tables in.
+				dt.Constraints.Clear();
+			}
 			dsDest.Tables.Clear();
 
 			foreach(DataTable dt in dsSrc.Tables)
@@ -41,6 +47,25 @@ namespace Sage.LS1.NotesAndAttachments
 				DataTable newTable = dt.Copy();
 				dsDest.Tables.Add(newTable);
 			}
+
+			// The relations are made again between the copied tables' columns of the same names.
+			foreach(DataRelation relation in dsSrc.Relations)
+			{
+				dsDest.Relations.Add(relation.RelationName,
+					CopiedColumns(dsDest, relation.ParentColumns),
+					CopiedColumns(dsDest, relation.ChildColumns),
+					relation.ChildKeyConstraint != null).Nested = relation.Nested;
+			}
+		}
+
+		private static DataColumn[] CopiedColumns(DataSet dsDest, DataColumn[] columns)
+		{
+			DataColumn[] copied = new DataColumn[columns.Length];
+			for(int i = 0; i < columns.Length; i++)
+			{
+				copied[i] = dsDest.Tables[columns[i].Table.TableName, columns[i].Table.Namespace].Columns[columns[i].ColumnName];
+			}
+			return copied;
 		}
 
 		#endregion CopyDataSet

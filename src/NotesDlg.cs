@@ -578,7 +578,7 @@ namespace Sage.LS1.NotesAndAttachments
 				&& (mnuEdit.Visible == false)
 				)
 			{
-				mnuEdit.Show(this, e.Location);
+				mnuEdit.Show(richTxtNotes, e.Location);
 			}
 		}
 

@@ -228,9 +228,9 @@ namespace Sage.LS1.NotesAndAttachments
     /// </summary>
     private DataRow GetCurrentDataRow()
     {
-      // While binding is suspended there is no reliable current row. Callers treat null as
-      // "nothing to show".
-      if(_bindingMgr.IsBindingSuspended)
+      // While binding is suspended, or the table has no rows, there is no current row. Callers
+      // treat null as "nothing to show".
+      if(_bindingMgr.IsBindingSuspended || _bindingMgr.Count == 0)
       {
         return null;
       }
@@ -441,8 +441,8 @@ namespace Sage.LS1.NotesAndAttachments
 
       RefreshImage(_notesToolStripBtn, NotesOrAttachments.Notes);
       RefreshImage(_attachmentsToolStripBtn, NotesOrAttachments.Attachments);
-      // Pending edits that belonged to the previous row are no longer tracked after this point.
-      _isDirty = false;
+      // The dialogs still hold the previous row's unsaved edits, so the dirty flag stays until
+      // they are saved.
     }
 
     void _notesToolStripBtn_Click(object sender, EventArgs e)

@@ -654,10 +654,15 @@ namespace Syncfusion.Windows.Forms.Grid
 			{
 				return;
 			}
+			// The rows announced by RowsDeleting are removed, whatever its handlers did meanwhile.
 			List<DataRowView> records = new List<DataRowView>();
-			foreach (int row in Sage.Windows.Forms.AOF.GridUtility.GetRowNumbersForAnySelection(this))
+			foreach (int row in rows)
 			{
-				records.Add(RecordAt(row));
+				DataRowView record = RecordAt(row);
+				if (record != null)
+				{
+					records.Add(record);
+				}
 			}
 			foreach (DataRowView record in records)
 			{

@@ -1,6 +1,7 @@
 // Stand-ins for the framework's path, configuration, help and logging helpers and for the
 // Windows shell's file icons (Sage.IO, Sage.Configuration, Sage.UI.Help, Sage.Logging, Sage.PInvoke).
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -104,6 +105,11 @@ namespace Sage.PInvoke
 		public const uint SHGFI_SMALLICON = 0x1;
 
 		/// <summary>
+		/// The icons whose handles were handed out and not yet destroyed.
+		/// </summary>
+		internal static readonly Dictionary<IntPtr, Icon> HandedOut = new Dictionary<IntPtr, Icon>();
+
+		/// <summary>
 		/// With SHGFI_ICON, puts a handle to the file's icon into hIcon and returns non-zero;
 		/// returns zero for a path that is not there.
 		/// </summary>
@@ -121,10 +127,29 @@ namespace Sage.PInvoke
 					Bitmap small = new Bitmap(icon.ToBitmap(), SystemInformation.SmallIconSize);
 					icon = Icon.FromHandle(small.GetHicon());
 				}
+				HandedOut[icon.Handle] = icon;
 				info.hIcon = icon.Handle;
 			}
 			info.szDisplayName = Path.GetFileName(path);
 			return new IntPtr(1);
+		}
+	}
+
+	public static class User32
+	{
+		/// <summary>
+		/// Releases an icon handle that SHGetFileInfo handed out; false for any other handle.
+		/// </summary>
+		public static bool DestroyIcon(IntPtr icon)
+		{
+			Icon handedOut;
+			if (!Shell32.HandedOut.TryGetValue(icon, out handedOut))
+			{
+				return false;
+			}
+			Shell32.HandedOut.Remove(icon);
+			handedOut.Dispose();
+			return true;
 		}
 	}
 }

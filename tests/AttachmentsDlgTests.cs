@@ -210,6 +210,7 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				Items.StoreAttachment(service, item, script);
 				Items.StoreAttachment(service, item, Items.NewFile("plain.txt"));
 				Items.StoreAttachment(service, item, Items.NewFile("third.txt"));
+				Items.StoreAttachment(service, item, Items.NewFile("fourth.txt"));
 				DataSet attachments = service.GetAttachments(item);
 				AttachmentsDlg dlg = new AttachmentsDlg(service);
 				List<string> messages = new List<string>();
@@ -266,7 +267,8 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				Assert.Equal("Delete the attachment tool.sh?", messages[2]);
 				Assert.Equal("Delete the 2 selected attachments?", messages[3]);
 				Assert.Equal("Delete the 2 selected attachments?", messages[4]);
-				Assert.Equal(0, AttachmentsService.GetNumberOfAttachments(attachments));
+				Assert.Equal(1, AttachmentsService.GetNumberOfAttachments(attachments));
+				Assert.Equal("fourth.txt", Rows(attachments).Select()[0]["Name"]);
 			});
 		}
 

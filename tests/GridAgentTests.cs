@@ -163,6 +163,9 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				Point valve = host.Cell(2, 3);
 				Ui.Raise(host.Grid, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, valve.X, valve.Y, 0));
 				Assert.Equal(Color.Blue.ToArgb(), icon(2).ToArgb());
+
+				host.Grid.DataSource = Items.Table("Pump");
+				Assert.Equal(Color.Red.ToArgb(), icon(1).ToArgb());
 			});
 		}
 

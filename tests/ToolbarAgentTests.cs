@@ -124,6 +124,8 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 				});
 				host.NotesButton.PerformClick();
 				Assert.Equal(DataRowState.Modified, host.Items.Rows[0].RowState);
+				host.MoveTo(1);
+				Assert.Equal("True", IsDirty(host.Send("IsDirty")));
 
 				host.Items.AcceptChanges();
 
