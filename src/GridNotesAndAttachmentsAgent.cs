@@ -749,17 +749,13 @@ namespace Sage.LS1.NotesAndAttachments
                 }
 
                 _dtGridTable = GridUtility.GetDataTableFromDataSource(GridReference);
+                _rowData.Clear();
 
                 if (_dtGridTable != null)
                 {
                     this._dtGridTable.TableNewRow += new DataTableNewRowEventHandler(table_TableNewRow);
                     this._dtGridTable.RowChanged += new DataRowChangeEventHandler(_dtGridTable_RowChanged);
                     this._dtGridTable.RowDeleted += new DataRowChangeEventHandler(_dtGridTable_RowDeleted);
-                }
-
-                _rowData.Clear();
-                if (_dtGridTable != null)
-                {
                     InitializeRowData();
                 }
             }
