@@ -63,6 +63,8 @@ namespace Sage.LS1.NotesAndAttachments
     private AttachmentsDlg _attachmentsDlg = null;
 
     private BindingManagerBase _bindingMgr = null;
+    // The item row that the dialogs were last opened for.
+    private DataRow _drStoItem = null;
 
     private DataSet _dsNotes = null;
     private DataSet _dsAttachments = null;
@@ -442,7 +444,11 @@ namespace Sage.LS1.NotesAndAttachments
       RefreshImage(_notesToolStripBtn, NotesOrAttachments.Notes);
       RefreshImage(_attachmentsToolStripBtn, NotesOrAttachments.Attachments);
       // The dialogs still hold the previous row's unsaved edits, so the dirty flag stays until
-      // they are saved.
+      // they are saved, unless that row has been deleted or removed.
+      if (_drStoItem != null && (_drStoItem.RowState == DataRowState.Deleted || _drStoItem.RowState == DataRowState.Detached))
+      {
+        _isDirty = false;
+      }
     }
 
     void _notesToolStripBtn_Click(object sender, EventArgs e)
@@ -464,6 +470,7 @@ namespace Sage.LS1.NotesAndAttachments
 
           // Get current data row from binding manager
           DataRow dataRow = GetCurrentDataRow();
+          _drStoItem = dataRow;
           string strDialogTitle = null;
 
           // The launch event is optional. Handlers may set DialogTitle; otherwise the title stays
@@ -511,6 +518,7 @@ namespace Sage.LS1.NotesAndAttachments
 
           // Get current data row from binding manager
           DataRow dataRow = GetCurrentDataRow();
+          _drStoItem = dataRow;
 
           string strDialogTitle = null;
           if (_onLaunchDlgEvent != null)

@@ -131,6 +131,17 @@ namespace Sage.LS1.NotesAndAttachments.Tests
 
 				Assert.Contains("Saved on commit", (string)host.Notes.GetNotes(host.Items.Rows[0]).Tables[0].Rows[0]["Notes"]);
 				Assert.Equal("False", IsDirty(host.Send("IsDirty")));
+
+				// A removed item drops the edits typed for it, and the item table still commits.
+				Ui.When("Notes - Valve", delegate (Form dlg)
+				{
+					Ui.Find<RichTextBox>(dlg, "richTxtNotes").Text = "Valve removed";
+					Ui.Click(dlg, "OK");
+				});
+				host.NotesButton.PerformClick();
+				host.Items.Rows.Remove(host.Items.Rows[1]);
+				host.Items.AcceptChanges();
+				Assert.Equal("False", IsDirty(host.Send("IsDirty")));
 			});
 		}
 	
