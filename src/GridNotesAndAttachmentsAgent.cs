@@ -324,7 +324,6 @@ namespace Sage.LS1.NotesAndAttachments
                              string key = _drNewRow.GetHashCode().ToString(CultureInfo.InvariantCulture);
                              if (!string.IsNullOrEmpty(key) && _rowData.ContainsKey(key))
                              {
-                                 NotesAndAttachmentsRowData rowData = (NotesAndAttachmentsRowData)_rowData[key];
                                  _rowData.Remove(key);
                              }
                              ClearNewRow();
@@ -393,9 +392,9 @@ namespace Sage.LS1.NotesAndAttachments
                 {
                     DataTable dtNote = dsToUpdate.Tables[0];
 
-                    foreach (DataColumn colInGrdidRow in rowInGrid.Table.Columns)
+                    foreach (DataColumn colInGridRow in rowInGrid.Table.Columns)
                     {
-                        if (dtNote.Columns.Contains(colInGrdidRow.ColumnName))
+                        if (dtNote.Columns.Contains(colInGridRow.ColumnName))
                         {
                             //do a foreach loop on rows because a note could be in multiple rows in memory.
                             //We don't want to communitate back clearing of notes in a stale row.                    
@@ -406,7 +405,7 @@ namespace Sage.LS1.NotesAndAttachments
                                 // after the grid row is edited, for example when a new row gets its
                                 // identifier. Deleted rows can't be written and are passed over.
                                 if (currRow.RowState != DataRowState.Deleted)
-                                    currRow[colInGrdidRow.ColumnName] = rowInGrid[colInGrdidRow.ColumnName];
+                                    currRow[colInGridRow.ColumnName] = rowInGrid[colInGridRow.ColumnName];
                             }
                         }
                     }
@@ -892,8 +891,6 @@ namespace Sage.LS1.NotesAndAttachments
                             // 10 pixels from the left and 2 from the top, and drawing is cancelled
                             // so the grid does not paint the cell again.
                             e.Style.TextMargins.Right = image.Width;
-                            Size textSize = new Size(e.Bounds.Size.Width - (image.Width), e.Bounds.Height);
-                            new Rectangle(e.Bounds.Location, textSize);
                             // Draw the cell with the Renderer.
                             e.Renderer.Draw(e.Graphics, e.Bounds, e.RowIndex, e.ColIndex, e.Style);
 
@@ -1121,8 +1118,8 @@ namespace Sage.LS1.NotesAndAttachments
             {
                 ArgumentValidator.ValidateNonNullReference(reader, "reader", "GridNotesAndAttachmentsAgent.GetCurrentRowNotes");
                 ArgumentValidator.ValidateNonNullReference(argument, "argument", "GridNotesAndAttachmentsAgent.GetCurrentRowNotes");
-                DataSet dsAttachments = argument as DataSet;
-                ArgumentValidator.ValidateNonNullReference(dsAttachments, "dsAttachments", "GridNotesAndAttachmentsAgent.GetCurrentRowNotes");
+                DataSet dsNotes = argument as DataSet;
+                ArgumentValidator.ValidateNonNullReference(dsNotes, "dsNotes", "GridNotesAndAttachmentsAgent.GetCurrentRowNotes");
 
                 string retVal = new SuccessResponse().Xml;
 
@@ -1132,9 +1129,9 @@ namespace Sage.LS1.NotesAndAttachments
 
                     if (rowNA != null)
                     {
-                        // Despite its name, the caller's DataSet receives the current row's notes.
-                        // If the current row has no cache entry, it is left unchanged.
-                        dsAttachments.Merge(rowNA.Notes);
+                        // If the current row has no cache entry, the caller's DataSet is left
+                        // unchanged.
+                        dsNotes.Merge(rowNA.Notes);
                     }
                 }
                 catch (Exception ex)
