@@ -105,7 +105,7 @@ namespace Sage.LS1.NotesAndAttachments
             toolTip.ReshowDelay = 0;
             // Dynamic row height lets wrapped text enlarge a row instead of clipping it.
             gridAttachments.Model.Options.WrapCellBehavior = GridWrapCellBehavior.DynamicRowHeight;
-            SetInitialButonStatus();
+            SetInitialButtonStatus();
             AddEventHandlers();
         }
 
@@ -269,7 +269,7 @@ namespace Sage.LS1.NotesAndAttachments
         /// <summary>
         /// Nothing is selected before binding, so both row actions start disabled.
         /// </summary>
-        private void SetInitialButonStatus()
+        private void SetInitialButtonStatus()
         {
             toolStripOpen.Enabled = false;
             toolStripDelete.Enabled = false;
@@ -858,11 +858,11 @@ namespace Sage.LS1.NotesAndAttachments
             {
                 // Dropped files are checked with the same rules as the file dialog. Copy is
                 // reported only when they were actually added.
-                string[] validFiles = (string[])e.Data.GetData(DataFormats.FileDrop);
+                string[] droppedFiles = (string[])e.Data.GetData(DataFormats.FileDrop);
 
-                if (VerifyFilesBeingAdded(validFiles))
+                if (VerifyFilesBeingAdded(droppedFiles))
                 {
-                    AddAttachmentsFromList(validFiles);
+                    AddAttachmentsFromList(droppedFiles);
                     e.Effect = DragDropEffects.Copy;
                 }
             }
@@ -873,12 +873,12 @@ namespace Sage.LS1.NotesAndAttachments
             e.Effect = DragDropEffects.None;
             if (e.Data.GetDataPresent(DataFormats.FileDrop))
             {
-                string[] validFiles = (string[])e.Data.GetData(DataFormats.FileDrop);
+                string[] draggedFiles = (string[])e.Data.GetData(DataFormats.FileDrop);
 
                 // The drop is allowed only when every dragged item is an existing file. Folders
                 // fail File.Exists, so dragging any folder disables the drop for the whole set.
                 bool allFiles = true;
-                foreach (String file in validFiles)
+                foreach (String file in draggedFiles)
                 {
                     if (!File.Exists(file))
                     {

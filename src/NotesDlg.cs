@@ -259,9 +259,9 @@ namespace Sage.LS1.NotesAndAttachments
 			{
 				_notesService.UpdateNotes(_drCache, _dsCache);
 			}
-			catch (Sage.Business.AOF.DataUpdateException DateUpdateEx)
+			catch (Sage.Business.AOF.DataUpdateException dataUpdateEx)
 			{
-				if ((DateUpdateEx.InnerException != null) && (DateUpdateEx.InnerException is DBConcurrencyException))
+				if ((dataUpdateEx.InnerException != null) && (dataUpdateEx.InnerException is DBConcurrencyException))
 				{
 					DialogResult result = MessageBoxHelper.Show(this,
 						Resources.MsgNotesConcurrencyViolation,

@@ -381,7 +381,7 @@ namespace Sage.LS1.NotesAndAttachments
           // that saves the notes and attachments.
           if (currentRow.RowState == DataRowState.Unchanged)
           {
-            GetCurrentDataRow().SetModified();
+            currentRow.SetModified();
           }
         }
 
